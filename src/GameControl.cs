@@ -7,6 +7,13 @@ using UnityEngine.UI;
 /// </summary>
 public class GameControl : MonoBehaviour
 {
+	public enum GameState
+	{
+		Demo,
+		Play,
+		EndGame
+	}
+
 	public GameObject TrickGUI;
 	public GameObject GameUI;
 	public GameObject ControlUI;

@@ -26,7 +26,7 @@ public class TrickControl : MonoBehaviour
 	{
 		if(gc != null)
 		{
-			if(gc.gameState == GameControl.GameState.InGame)
+			if(gc.gameState == GameControl.GameState.Play)
 			{
 				playTime += Time.deltaTime;
 				
@@ -38,7 +38,7 @@ public class TrickControl : MonoBehaviour
 				}
 				
 				// gc.ExitGame() is called on every frame after the round runs out until gameState
-				// leaves InGame.
+				// leaves Play.
 				if(playTime > roundDuration)
 				{
 					gc.ExitGame();
