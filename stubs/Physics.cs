@@ -155,6 +155,7 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			BoxCollider[] colliders = Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled).ToArray();
+			Dictionary<BoxCollider, Rigidbody> owners = colliders.ToDictionary(c => c, Body);
 			var now = new Dictionary<(Collider own, Collider other), Collision>();
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>().Where(b => !b.isKinematic))
 			{
@@ -167,9 +168,9 @@ namespace UnityEngine
 				if (spin.magnitude > 0)
 					body.rotation = Quaternion.AngleAxis(spin.magnitude * dt * 180 / (float)Math.PI, spin) * body.rotation;
 
-				foreach (BoxCollider own in colliders.Where(c => Body(c) == body))
+				foreach (BoxCollider own in colliders.Where(c => owners[c] == body))
 				{
-					foreach (BoxCollider other in colliders.Where(c => Body(c) != body))
+					foreach (BoxCollider other in colliders.Where(c => owners[c] != body))
 					{
 						Box mine = new Box(own), theirs = new Box(other);
 						float depth = Overlap(mine, theirs, out Vector3 normal);
