@@ -45,8 +45,7 @@ public static class Scenes
 	{
 		GameObject part = Child(name, parent, x, y, z);
 		part.AddComponent<Rigidbody>().isKinematic = true;
-		part.AddComponent<BoxCollider>().size = Vector3.one * 0.15f;
-		part.GetComponent<BoxCollider>().enabled = false;
+		Box(part, Vector3.one * 0.15f).enabled = false;
 		Variants(part, variant);
 		return part;
 	}
