@@ -77,7 +77,7 @@ public static class Scenes
 		Box(Child("StuckHitter", rider, 0, 0.5f), Vector3.one * 0.2f);
 		GameObject audio = Child("Audio", rider);
 		foreach (string sound in new[] { "Roll", "Jump", "Land", "Crash", "Grind", "Warning" })
-			Child(sound, audio).AddComponent<AudioSource>();
+			Child(sound, audio).AddComponent<AudioSource>().loop = sound == "Roll" || sound == "Grind";
 		rider.AddComponent<PlayerControl>();
 		PlayerAnimation pa = rider.AddComponent<PlayerAnimation>();
 		rider.AddComponent<TrickControl>();
@@ -112,7 +112,9 @@ public static class Scenes
 	{
 		Rider(Vector3.zero);
 		Box(Child("Floor", null, 0, -0.6f), new Vector3(10, 1, 10));
-		Child("Music", new GameObject("Audio")).AddComponent<AudioSource>().Play();
+		AudioSource music = Child("Music", new GameObject("Audio")).AddComponent<AudioSource>();
+		music.loop = true;
+		music.Play();
 		GameObject audioBox = new GameObject("AudioBox");
 		foreach (string sound in new[] { "Upgrade", "Confirm", "Cancel" })
 			Child(sound, audioBox).AddComponent<AudioSource>();
@@ -149,7 +151,7 @@ public static class Scenes
 
 	/// <summary>
 	/// A map: a rail ahead, a wall behind, a kicker to one side and a steep ramp to the other;
-	/// side -1 mirrors them.
+	/// side -1 mirrors them. A fence stands on the ground's edges.
 	/// </summary>
 	public static void Map(float side)
 	{
@@ -159,6 +161,8 @@ public static class Scenes
 		GameObject ground = Child("Ground", map, 0, -0.5f);
 		Box(ground, new Vector3(60, 1, 60));
 		ground.AddComponent<MeshRenderer>();
+		foreach (Vector3 edge in new[] { Vector3.forward, Vector3.back, Vector3.right, Vector3.left })
+			Box(Child("Fence", map, edge.x * 29.75f, 2, edge.z * 29.75f), new Vector3(edge.z != 0 ? 60 : 0.5f, 4, edge.x != 0 ? 60 : 0.5f));
 		Vector3 a = new Vector3(-8, 4, -8), b = new Vector3(8, 4, -8), c = new Vector3(8, 4, 8), d = new Vector3(-8, 4, 8);
 		Child("DemoPath", map).AddComponent<LeanTweenPath>().vec3 = new[] { d, a, b, c, d, a, b };
 

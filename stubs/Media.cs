@@ -9,12 +9,14 @@ namespace UnityEngine
 	{
 		public float pitch = 1;
 		public float volume = 1;
+		public bool loop;
 
+		// There is no clip that could end: a source that does not loop is over once it has played.
 		public bool isPlaying { get; private set; }
 
 		public void Play()
 		{
-			isPlaying = true;
+			isPlaying = loop;
 			Debug.Log("sound: " + name);
 		}
 
