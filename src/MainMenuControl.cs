@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Menu scene controller for map choice, trick book, scooter and rider customisation, and skill
@@ -72,7 +73,7 @@ public class MainMenuControl : MonoBehaviour
 			string[] tempValues = s.Split(","[0]);
 			Color tempColor = Color.black;
 			for (int i = 0; i < 4; i++)
-				tempColor[i] = float.Parse(tempValues[i]);
+				tempColor[i] = float.Parse(tempValues[i], CultureInfo.InvariantCulture);
 
 			colors.Add(tempColor);
 			colorInt = 1;

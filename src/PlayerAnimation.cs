@@ -975,8 +975,8 @@ public class PlayerAnimation : MonoBehaviour
                 Vector3[] controlPoints = {
                     leftShoe.transform.localPosition,
                     leftShoe.transform.localPosition,
-                    (hit.point - leftShoe.transform.position) + (Vector3.up * 0.125f),
-                    hit.point - leftShoe.transform.position + (Vector3.back * 0.5f) + (Vector3.up * 0.125f),
+                    leftShoe.transform.parent.InverseTransformPoint(hit.point) + (Vector3.up * 0.125f),
+                    leftShoe.transform.parent.InverseTransformPoint(hit.point) + (Vector3.back * 0.5f) + (Vector3.up * 0.125f),
                     leftShoe.transform.localPosition,
                     leftShoe.transform.localPosition,
                 };
@@ -1005,8 +1005,8 @@ public class PlayerAnimation : MonoBehaviour
                 Vector3[] controlPoints = {
                     rightShoe.transform.localPosition,
                     rightShoe.transform.localPosition,
-                    (hit.point - rightShoe.transform.position) + (Vector3.up * 0.125f),
-                    hit.point - rightShoe.transform.position + (Vector3.back * 0.5f) + (Vector3.up * 0.125f),
+                    rightShoe.transform.parent.InverseTransformPoint(hit.point) + (Vector3.up * 0.125f),
+                    rightShoe.transform.parent.InverseTransformPoint(hit.point) + (Vector3.back * 0.5f) + (Vector3.up * 0.125f),
                     rightShoe.transform.localPosition,
                     rightShoe.transform.localPosition,
                 };

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -21,7 +22,11 @@ public class MenuTests : Job
 		PlayerPrefs.SetInt("ShoeInt", 2);
 		PlayerPrefs.SetInt("StickerInt", 2);
 		PlayerPrefs.SetInt("Map0FreestyleScore", 350);
+		// The saved colour reads back the same where a comma is the decimal separator.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Host.Start();
+		CultureInfo.CurrentCulture = culture;
 
 		Assert.Equal("Skate Park", Text("ModeGUI/MapText"));
 		Assert.Equal("Best: 350 pts", Text("ModeGUI/FreestyleScoreText"));

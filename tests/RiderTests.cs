@@ -39,7 +39,10 @@ public class RiderTests : Job
 		Assert.Equal(5 * 0.85f * 1.6f, Pc.maxSpeed, 3);
 		Assert.Equal(Pc.maxSpeed, Pc.targetSpeed, 1);
 		Assert.True(LeanTween.isTweening(Pa.rightShoe));
-		Do("wait 3.5");
+		// Halfway through the push the foot is at its lowest, 0.125 over the ground.
+		Do("wait 0.1");
+		Assert.InRange(Pa.rightShoe.transform.position.y, 0.1f, 0.13f);
+		Do("wait 3.4");
 		Assert.Equal(Pc.maxSpeed, Pc.speed, 3);
 		Assert.True(Pc.transform.position.x > 7 && Pc.transform.position.z > 7);
 		AudioSource roll = Pc.transform.FindChild("Audio/Roll").GetComponent<AudioSource>();
