@@ -658,14 +658,14 @@ public class PlayerAnimation : MonoBehaviour
             LeanTween.moveLocalX(rightShoe, rightShoeOrigPos.x + 0.3f, 0.35f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1).setDelay(0.2f);
             LeanTween.moveLocalZ(rightShoe, rightShoeOrigPos.z + 0.3f, 0.35f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1).setDelay(0.2f);
             // Only X is tilted by -30 degrees. Y is kept and Z is forced to 0.
-            Vector3 rightShoeOutRot = new Vector3(rightShoe.transform.localEulerAngles.x + -30f, rightShoe.transform.localEulerAngles.y, 0f);
-            LeanTween.rotateLocal(rightShoe, rightShoeOutRot, 0.35f).setLoopPingPong(1);
+            Vector3 shoeOutRot = new Vector3(rightShoe.transform.localEulerAngles.x + -30f, rightShoe.transform.localEulerAngles.y, 0f);
+            LeanTween.rotateLocal(rightShoe, shoeOutRot, 0.35f).setLoopPingPong(1);
 
             LeanTween.moveLocalY(leftShoe, leftShoeOrigPos.y + 0.2f, 0.35f + 0.1f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1).setDelay(0.1f);
             LeanTween.moveLocalX(leftShoe, leftShoeOrigPos.x - 0.3f, 0.35f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1).setDelay(0.2f);
             LeanTween.moveLocalZ(leftShoe, leftShoeOrigPos.z + 0.3f, 0.35f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1).setDelay(0.2f);
-            rightShoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + -30f, leftShoe.transform.localEulerAngles.y, 0f);
-            LeanTween.rotateLocal(leftShoe, rightShoeOutRot, 0.35f).setLoopPingPong(1);
+            shoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + -30f, leftShoe.transform.localEulerAngles.y, 0f);
+            LeanTween.rotateLocal(leftShoe, shoeOutRot, 0.35f).setLoopPingPong(1);
 
             tc.RegisterTrick(Trick.NoFooter, 0);
         }
@@ -848,13 +848,13 @@ public class PlayerAnimation : MonoBehaviour
         // out and 0.25 seconds back.
         LeanTween.moveLocalY(leftShoe, leftShoe.transform.localPosition.y + 0.5f / 4, 0.25f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1);
         LeanTween.moveLocalZ(leftShoe, leftShoe.transform.localPosition.z + 0.05f / 4, 0.25f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1);
-        Vector3 rightShoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + 30f, leftShoe.transform.localEulerAngles.y, 0f);
-        LeanTween.rotateLocal(leftShoe, rightShoeOutRot, 0.25f).setLoopPingPong(1);
+        Vector3 shoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + 30f, leftShoe.transform.localEulerAngles.y, 0f);
+        LeanTween.rotateLocal(leftShoe, shoeOutRot, 0.25f).setLoopPingPong(1);
 
         LeanTween.moveLocalY(rightShoe, rightShoe.transform.localPosition.y + 0.5f / 4, 0.25f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1);
         LeanTween.moveLocalZ(rightShoe, rightShoe.transform.localPosition.z + 0.05f / 4, 0.25f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1);
-        rightShoeOutRot = new Vector3(rightShoe.transform.localEulerAngles.x + 30f, rightShoe.transform.localEulerAngles.y, 0f);
-        LeanTween.rotateLocal(rightShoe, rightShoeOutRot, 0.25f).setLoopPingPong(1);
+        shoeOutRot = new Vector3(rightShoe.transform.localEulerAngles.x + 30f, rightShoe.transform.localEulerAngles.y, 0f);
+        LeanTween.rotateLocal(rightShoe, shoeOutRot, 0.25f).setLoopPingPong(1);
     }
 
     public void RightShoeOut(float outTime = 0.25f)
@@ -878,8 +878,8 @@ public class PlayerAnimation : MonoBehaviour
         {
             LeanTween.moveLocalY(leftShoe, leftShoeOrigPos.y + 0.3f, 0.35f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1).setDelay(0.1f);
             LeanTween.moveLocalX(leftShoe, leftShoeOrigPos.x + -0.5f, 0.25f).setEase(LeanTweenType.easeInOutSine).setLoopPingPong(1).setDelay(0.2f);
-            Vector3 rightShoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + 30f, leftShoe.transform.localEulerAngles.y, 0f);
-            LeanTween.rotateLocal(leftShoe, rightShoeOutRot, 0.25f).setLoopPingPong(1);
+            Vector3 leftShoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + 30f, leftShoe.transform.localEulerAngles.y, 0f);
+            LeanTween.rotateLocal(leftShoe, leftShoeOutRot, 0.25f).setLoopPingPong(1);
         }
     }
 
@@ -985,8 +985,8 @@ public class PlayerAnimation : MonoBehaviour
                 // 0.2 / 0.5 = 0.4 seconds for the whole push.
                 LeanTween.moveLocal(leftShoe, path, 0.2f / 0.5f).setEase(LeanTweenType.easeInOutSine);
 
-                Vector3 rightShoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + 30f, leftShoe.transform.localEulerAngles.y, 0f);
-                LeanTween.rotateLocal(leftShoe, rightShoeOutRot, 0.2f).setLoopPingPong(1);
+                Vector3 leftShoeOutRot = new Vector3(leftShoe.transform.localEulerAngles.x + 30f, leftShoe.transform.localEulerAngles.y, 0f);
+                LeanTween.rotateLocal(leftShoe, leftShoeOutRot, 0.2f).setLoopPingPong(1);
             }
         }
     }
